@@ -5,7 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Web.Mvc;
 using MvcMusicStore.Models;
-using MvcMusicStore.Models.ViewModel;
 using MvcPaging;
 
 namespace MvcMusicStore.Controllers
@@ -120,8 +119,8 @@ namespace MvcMusicStore.Controllers
                     return RedirectToAction("Index");
                 }
 
-                ViewBag.GenreId = new SelectList(ent.Genres, "GenreId", "Name", album.GenreId);
-                ViewBag.ArtistId = new SelectList(ent.Artists, "ArtistId", "Name", album.ArtistId);
+                ViewBag.GenreId = new SelectList(ent.Genres.ToList(), "GenreId", "Name", album.GenreId);
+                ViewBag.ArtistId = new SelectList(ent.Artists.ToList(), "ArtistId", "Name", album.ArtistId);
                 return View(album);
             }
         }
@@ -173,8 +172,8 @@ namespace MvcMusicStore.Controllers
                     ent.SaveChanges();
                     return RedirectToAction("Index");
                 }
-                ViewBag.GenreId = new SelectList(ent.Genres, "GenreId", "Name", album.GenreId);
-                ViewBag.ArtistId = new SelectList(ent.Artists, "ArtistId", "Name", album.ArtistId);
+                ViewBag.GenreId = new SelectList(ent.Genres.ToList(), "GenreId", "Name", album.GenreId);
+                ViewBag.ArtistId = new SelectList(ent.Artists.ToList(), "ArtistId", "Name", album.ArtistId);
                 return View(album);
             }
         }
