@@ -1,5 +1,4 @@
 #!/usr/bin/env bash
-# Serves the site until stopped; MUSICSTORE_DATA picks the database folder.
 cd "$(dirname "$0")" && dotnet build src -v q || exit 1
 data=$(realpath -m "${MUSICSTORE_DATA:-data}")
 mkdir -p run

@@ -131,6 +131,7 @@ namespace MvcMusicStore.Controllers
         public ActionResult Delete(int id)
         {
             Album album = db.Albums.Find(id);
+            if (album == null) return HttpNotFound();
             return View(album);
         }
 
@@ -141,6 +142,7 @@ namespace MvcMusicStore.Controllers
         public ActionResult DeleteConfirmed(int id)
         {
             Album album = db.Albums.Find(id);
+            if (album == null) return HttpNotFound();
             db.Albums.Remove(album);
             db.SaveChanges();
             return RedirectToAction("Index");
@@ -149,7 +151,8 @@ namespace MvcMusicStore.Controllers
         public ActionResult Edit(int id)
         {
             Album album = (from a in db.Albums
-                           select a).Where(a => a.AlbumId.Equals(id)).First<Album>();
+                           select a).Where(a => a.AlbumId.Equals(id)).FirstOrDefault<Album>();
+            if (album == null) return HttpNotFound();
             ViewBag.GenreId = new SelectList(db.Genres, "GenreId", "Name", album.GenreId);
             ViewBag.ArtistId = new SelectList(db.Artists, "ArtistId", "Name", album.ArtistId);
             return View(album);
