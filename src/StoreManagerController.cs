@@ -46,8 +46,8 @@ namespace MvcMusicStore.Controllers
         public ActionResult Index()
         {
             Expression<Func<Album, bool>> Searchpc = PredicateExtensions.True<Album>();
-            string searchkey = Request["aa"].ToString().ToLower();
-            Session["key"] = Request["aa"].ToString();
+            string searchkey = Request["aa"].ToLower();
+            Session["key"] = Request["aa"];
             ViewBag.SearchKey = searchkey;
             if (!string.IsNullOrEmpty(searchkey.Trim()))
             {
@@ -151,7 +151,7 @@ namespace MvcMusicStore.Controllers
         public ActionResult Edit(int id)
         {
             Album album = (from a in db.Albums
-                           select a).Where(a => a.AlbumId.Equals(id)).FirstOrDefault<Album>();
+                           select a).Where(a => a.AlbumId.Equals(id)).FirstOrDefault();
             if (album == null) return HttpNotFound();
             ViewBag.GenreId = new SelectList(db.Genres, "GenreId", "Name", album.GenreId);
             ViewBag.ArtistId = new SelectList(db.Artists, "ArtistId", "Name", album.ArtistId);
