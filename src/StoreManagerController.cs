@@ -45,14 +45,14 @@ namespace MvcMusicStore.Controllers
         [HttpPost]
         public ActionResult Index()
         {
-            Expression<Func<Album, bool>> Searchpc = PredicateExtensions.True<Album>();
+            Expression<Func<Album, bool>> pred = PredicateExtensions.True<Album>();
             string searchkey = Request["aa"].ToLower();
             Session["key"] = Request["aa"];
             ViewBag.SearchKey = searchkey;
             if (!string.IsNullOrEmpty(searchkey.Trim()))
             {
-                Searchpc = Searchpc.And(a => a.Title.ToLower().Contains(searchkey));
-                Session["Search"] = Searchpc;
+                pred = pred.And(a => a.Title.ToLower().Contains(searchkey));
+                Session["Search"] = pred;
 
             }
             else
@@ -83,14 +83,14 @@ namespace MvcMusicStore.Controllers
                     }
                     else
                     {
-                        ViewBag.ErroMessage = "无此记录哦~";
+                        ViewBag.ErrorMessage = "无此记录哦~";
                     }
                 }
             }
             else
             {
                 //超范围发送页面
-                ViewBag.ErroMessage = "非法输入 已记录IP~";
+                ViewBag.ErrorMessage = "非法输入 已记录IP~";
             }
             return View("~/Views/Shared/Error.cshtml");
         }
